@@ -10,10 +10,10 @@ namespace TaldeLio
   public partial class CodeForm : Form
   {
     /// <summary>
-    /// Maps an upper-case token to a colour group K1 to K4. Add throws on a duplicate key, so
-    /// WordLoad must run only once for each instance.
+    /// Maps a token, whatever its case, to a colour group K1 to K4. Add throws on a duplicate key,
+    /// so WordLoad must run only once for each instance.
     /// </summary>
-    private SortedList<string, string> sqlKW = new SortedList<string, string>();  // SQL keywords
+    private SortedList<string, string> sqlKW = new SortedList<string, string>(StringComparer.OrdinalIgnoreCase);  // SQL keywords
 
     // COLORS:
     //
@@ -602,9 +602,6 @@ namespace TaldeLio
 
             // Check for SQL keyword:
             int o = sqlKW.IndexOfKey(s.ToUpper());
-            // SortedList.IndexOfKey uses the default string comparer, which is case-sensitive.
-            // Since the token is upper-cased before lookup, mixed-case keys such as "Cert_ID" or
-            // "xml_schema_namespace" never match, and their K4 colour is never applied.
             if (o >= 0)
             {
               rtbCode.Select(textOfs, s.Length);
@@ -704,13 +701,11 @@ namespace TaldeLio
       int i2 = i1;
       int ln = rtbCode.GetLineFromCharIndex(i1);
       // On the last line there is no next line to measure against, so the end of the text is used.
-      // Example: for "ab" on one line, i1 is 0 and i2 is 1, so Substring(0, 1) takes "a".
       if (ln < rtbCode.Lines.Length - 1)
         i2 = rtbCode.GetFirstCharIndexFromLine(ln + 1) - 1;
       else
-        i2 = rtbCode.Text.Length - 1;
-      // An empty line, or a final line of one character, gives i1 >= i2. Returning here avoids a
-      // negative length in Substring.
+        i2 = rtbCode.Text.Length;
+      // An empty line gives i1 >= i2. Returning here avoids a negative length in Substring.
       if (i1 >= i2) return;
       string s = rtbCode.Text.Substring(i1, i2 - i1);
       // Skip blank or empty lines:

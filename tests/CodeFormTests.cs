@@ -23,18 +23,31 @@ namespace TaldeLio.Tests
     [Fact]
     public void Highlight_ColoursKeywordsStringsCommentsAndNames()
     {
-      string code = "SELECT a, COUNT(*) FROM [order] -- note\nWHERE b IN ('x y') /* c */ insert";
+      string code = "SELECT a, COUNT(*) FROM [order] -- note\nWHERE b IN ('x y') /* c */ insert cert_id(1)";
       RichTextBox rtb = Field<RichTextBox>(new CodeForm(code, ""), "rtbCode");
       Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "SELECT"));
       Assert.Equal(Color.Violet.ToArgb(), ColorOf(rtb, "COUNT"));
       Assert.Equal(Color.Gray.ToArgb(), ColorOf(rtb, "IN"));
       Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "insert"));
+      Assert.Equal(Color.Violet.ToArgb(), ColorOf(rtb, "cert_id"));
       Assert.Equal(Color.Red.ToArgb(), ColorOf(rtb, "'x y'"));
       Assert.Equal(Color.Green.ToArgb(), ColorOf(rtb, "-- note"));
       Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "WHERE"));
       Assert.Equal(Color.Green.ToArgb(), ColorOf(rtb, "/* c */"));
       Assert.Equal(Color.Black.ToArgb(), ColorOf(rtb, "[order]"));
       Assert.Equal(Color.Black.ToArgb(), ColorOf(rtb, "a,"));
+    }
+
+    [Fact]
+    public void TextChanged_RecoloursUnlessTheLastLineIsBlank()
+    {
+      RichTextBox rtb = Field<RichTextBox>(new CodeForm("", ""), "rtbCode");
+      rtb.AppendText("select 1\n  x");
+      Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "select"));
+
+      rtb = Field<RichTextBox>(new CodeForm("", ""), "rtbCode");
+      rtb.AppendText("select 1\n  ");
+      Assert.Equal(Color.Black.ToArgb(), ColorOf(rtb, "select"));
     }
 
     [Fact]
