@@ -549,8 +549,9 @@ namespace TaldeLio
       rtbCode.SelectionLength = rtbCode.Text.Length;
       rtbCode.SelectionColor  = Color.Black;
 
-      // Regular expression splitting words into segments
-      Regex regex = new Regex(@"([\n\[\](),;'])|(\s+)|(--)|(/\*)|(\*/)|([\+\-\*/%^&\|])");
+      // Regular expression splitting words into segments; whitespace runs stop before a newline,
+      // so a newline after trailing spaces still closes a line comment
+      Regex regex = new Regex(@"([\n\[\](),;'])|([^\S\n]+)|(--)|(/\*)|(\*/)|([\+\-\*/%^&\|])");
 
       // Find the delimeters of the segments
       string[] splitTxt = regex.Split(rtbCode.Text);

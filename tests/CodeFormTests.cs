@@ -23,7 +23,7 @@ namespace TaldeLio.Tests
     [Fact]
     public void Highlight_ColoursKeywordsStringsCommentsAndNames()
     {
-      string code = "SELECT a, COUNT(*) FROM [order] -- note\nWHERE b IN ('x y') /* c */ insert cert_id(1)";
+      string code = "SELECT a, COUNT(*) FROM [order] -- note\nWHERE b IN ('x y') /* c */ insert cert_id(1) -- tail \t\nDELETE";
       RichTextBox rtb = Field<RichTextBox>(new CodeForm(code, ""), "rtbCode");
       Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "SELECT"));
       Assert.Equal(Color.Violet.ToArgb(), ColorOf(rtb, "COUNT"));
@@ -34,6 +34,8 @@ namespace TaldeLio.Tests
       Assert.Equal(Color.Green.ToArgb(), ColorOf(rtb, "-- note"));
       Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "WHERE"));
       Assert.Equal(Color.Green.ToArgb(), ColorOf(rtb, "/* c */"));
+      Assert.Equal(Color.Green.ToArgb(), ColorOf(rtb, "-- tail"));
+      Assert.Equal(Color.Blue.ToArgb(), ColorOf(rtb, "DELETE"));
       Assert.Equal(Color.Black.ToArgb(), ColorOf(rtb, "[order]"));
       Assert.Equal(Color.Black.ToArgb(), ColorOf(rtb, "a,"));
     }
