@@ -557,13 +557,13 @@ namespace TaldeLio
       string[] splitTxt = regex.Split(rtbCode.Text);
 
       // Keep track
-      string kw = "";
+      string openDelim = "";
       // textOfs is the running character offset of the current token in the text. It stays correct
       // only because Regex.Split with capture groups keeps the delimiters in the output, so the
       // token lengths add up to the full text length.
       int textOfs = 0;
       // delOfs is the offset where the comment or string that is currently open began. It only has
-      // meaning while kw is not empty.
+      // meaning while openDelim is not empty.
       int delOfs  = 0;
 
       // Go through all tokens
@@ -573,10 +573,10 @@ namespace TaldeLio
         if (!s.Contains(" ")) 
         { 
           // Comment, string?
-          if (kw != "")
+          if (openDelim != "")
           {
             // Find end of comment or string:
-            if ((s == "*/" && kw == "/*") || (s == "\n" && kw == "--") || (s == "'" && kw == "'") || (s == "]" && kw == "["))
+            if ((s == "*/" && openDelim == "/*") || (s == "\n" && openDelim == "--") || (s == "'" && openDelim == "'") || (s == "]" && openDelim == "["))
             {
               // Colours the whole span from the opening delimiter through the closing one, so the
               // quote, bracket or comment marks are coloured too. Example: "'ab'" opened at offset
@@ -587,7 +587,7 @@ namespace TaldeLio
                 else if (s == "'") rtbCode.SelectionColor = Color.Red;
                   else               rtbCode.SelectionColor = Color.Green;
               // Closes the span. A comment or string that never closes is left uncoloured.
-              kw = "";
+              openDelim = "";
             }
           }
           else
@@ -598,7 +598,7 @@ namespace TaldeLio
               // Only one comment or string can be open at a time. The start offset is taken before
               // the opener's length is added to textOfs, so the later Select starts on the opening
               // delimiter itself.
-              if (kw == "") {kw = s; delOfs = textOfs;}
+              if (openDelim == "") {openDelim = s; delOfs = textOfs;}
             }
 
             // Check for SQL keyword:
