@@ -533,13 +533,13 @@ namespace TaldeLio
       // This flag blocks rtbCode_TextChanged from calling back in while the text is being
       // recoloured. It has to be set before the first Select or colour change.
       highlighting  = true;
-      Point mPos = new Point();
+      Point scrollPos = new Point();
       // Redraw stays off until the closing SendMessage calls, so the many Select calls do not
       // flicker or scroll the view. The event mask and scroll position are saved now and restored
       // at the end, in that order.
       SendMessage(rtbCode.Handle, WM_SETREDRAW, 0, IntPtr.Zero);
       IntPtr mask = SendMessage(rtbCode.Handle, EM_GETEVENTMASK, 0, IntPtr.Zero);
-      SendMessage(rtbCode.Handle, EM_GETSCROLLPOS, 0, ref mPos);
+      SendMessage(rtbCode.Handle, EM_GETSCROLLPOS, 0, ref scrollPos);
 
       // Normalize
       rtbCode.SelectionStart  = 0;
@@ -644,7 +644,7 @@ namespace TaldeLio
       // is restored last, so the view does not jump to the final Select.
       SendMessage(rtbCode.Handle, EM_SETEVENTMASK, 0, mask);
       SendMessage(rtbCode.Handle, WM_SETREDRAW, 1, IntPtr.Zero);
-      SendMessage(rtbCode.Handle, EM_SETSCROLLPOS, 0, ref mPos);
+      SendMessage(rtbCode.Handle, EM_SETSCROLLPOS, 0, ref scrollPos);
       rtbCode.Invalidate();
       // Cleared only when the method reaches the end. If an exception occurs earlier, the flag
       // stays true and later text changes are not recoloured.
