@@ -630,7 +630,7 @@ namespace TaldeLio
         // ignores case. The marks are applied after all syntax colouring, so a match shows black
         // on yellow even inside strings and comments.
         Regex rgx = new Regex(Regex.Escape(searchText), RegexOptions.IgnoreCase);
-        MatchCollection mm = rgx.Matches(rtbCode.Text.ToString());
+        MatchCollection mm = rgx.Matches(rtbCode.Text);
 
         foreach (Match m in mm)
         {
